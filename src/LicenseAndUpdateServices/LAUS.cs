@@ -43,9 +43,11 @@ namespace LicenseAndUpdateServices
                 reqStream.Close();
                 reqStream.Dispose();
                 //Antwort Empfangen
-                StreamReader read = new StreamReader(request.GetResponse().GetResponseStream());
-                offline = false;
-                return read.ReadToEnd();
+                using (StreamReader read = new StreamReader(request.GetResponse().GetResponseStream()))
+                {
+                    offline = false;
+                    return read.ReadToEnd();
+                }
             }
             catch
             {
@@ -67,9 +69,11 @@ namespace LicenseAndUpdateServices
                 reqStream.Close();
                 reqStream.Dispose();
                 //Antwort Empfangen
-                StreamReader read = new StreamReader(request.GetResponse().GetResponseStream());
-                offline = false;
-                return read.ReadToEnd();
+                using (StreamReader read = new StreamReader(request.GetResponse().GetResponseStream()))
+                {
+                    offline = false;
+                    return read.ReadToEnd();
+                }
             }
             catch
             {
@@ -94,9 +98,11 @@ namespace LicenseAndUpdateServices
                 reqStream.Close();
                 reqStream.Dispose();
                 //Antwort Empfangen
-                StreamReader read = new StreamReader(request.GetResponse().GetResponseStream());
-                offline = false;
-                return bool.Parse(read.ReadToEnd());
+                using (StreamReader read = new StreamReader(request.GetResponse().GetResponseStream()))
+                {
+                    offline = false;
+                    return bool.Parse(read.ReadToEnd());
+                }
 
             }
             catch
@@ -121,9 +127,11 @@ namespace LicenseAndUpdateServices
                 reqStream.Close();
                 reqStream.Dispose();
                 //Antwort Empfangen
-                StreamReader read = new StreamReader(request.GetResponse().GetResponseStream());
-                offline = false;
-                return int.Parse(read.ReadToEnd());
+                using (StreamReader read = new StreamReader(request.GetResponse().GetResponseStream()))
+                {
+                    offline = false;
+                    return int.Parse(read.ReadToEnd());
+                }
             }
             catch (Exception)
             {
@@ -149,9 +157,11 @@ namespace LicenseAndUpdateServices
                 reqStream.Close();
                 reqStream.Dispose();
                 //Antwort Empfangen
-                StreamReader read = new StreamReader(request.GetResponse().GetResponseStream());
-                offline = false;
-                return int.Parse(read.ReadToEnd());
+                using (StreamReader read = new StreamReader(request.GetResponse().GetResponseStream()))
+                {
+                    offline = false;
+                    return int.Parse(read.ReadToEnd());
+                }
             }
             catch (Exception)
             {
@@ -179,12 +189,14 @@ namespace LicenseAndUpdateServices
                 reqStream.Close();
                 reqStream.Dispose();
                 //Antwort Empfangen
-                StreamReader read = new StreamReader(request.GetResponse().GetResponseStream());
-                string retString = read.ReadToEnd();
-                if (retString == "OK")
-                    writeLicensetoReg(serial);
-                offline = false;
-                return retString;
+                using (StreamReader read = new StreamReader(request.GetResponse().GetResponseStream()))
+                {
+                    string retString = read.ReadToEnd();
+                    if (retString == "OK")
+                        writeLicensetoReg(serial);
+                    offline = false;
+                    return retString;
+                }
             }
             catch (Exception)
             {
