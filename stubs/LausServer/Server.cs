@@ -108,9 +108,10 @@ namespace LausServer
                     return Encoding.UTF8.GetBytes("0");
             }
             string package = Path.Combine(folder, Uri.UnescapeDataString(url.AbsolutePath.TrimStart('/')));
-            if (!package.EndsWith(".zip") || !Directory.Exists(package.Substring(0, package.Length - 4)))
+            string versionFolder = package.Substring(0, package.Length - ".zip".Length);
+            if (!package.EndsWith(".zip") || !Directory.Exists(versionFolder))
                 return null;
-            return Zip(package.Substring(0, package.Length - 4));
+            return Zip(versionFolder);
         }
 
         private string NewestVersion(string product)
