@@ -50,6 +50,8 @@ namespace Tests
             {
                 Ui.Field<TextBox>(form, "txt_path").Text = target;
                 Ui.Field<Button>(form, "btn_install").PerformClick();
+                if (!form.IsDisposed)
+                    form.Close();
             });
         }
 
@@ -83,8 +85,9 @@ namespace Tests
             File.WriteAllText(Path.Combine(target, "daten", "einstellungen.txt"), "alt");
             Directory.CreateDirectory(Path.Combine(target, "liesmich.txt"));
 
-            Assert.Equal(new[] { "nein", "Produktregistration" }, Install());
+            Assert.Equal(new[] { "nein" }, Install());
 
+            Assert.False(File.Exists(Path.Combine(root, "Desktop", "AtmoX2.lnk")));
             Assert.Equal("alt", File.ReadAllText(Path.Combine(target, "daten", "einstellungen.txt")));
             Assert.Equal(new[] { "daten", "liesmich.txt" }, Directory.GetFileSystemEntries(target).Select(Path.GetFileName).OrderBy(n => n));
         }
@@ -94,7 +97,7 @@ namespace Tests
         {
             server.Stop();
 
-            Assert.Equal(new[] { "nein", "Produktregistration" }, Install());
+            Assert.Equal(new[] { "nein" }, Install());
 
             Assert.False(Directory.Exists(target));
         }

@@ -71,11 +71,12 @@ namespace AutoUpdater
                     }
                     catch (Exception)
                     {
-                        
+                        MessageBox.Show("Die Installation konnte nicht rückgängig gemacht werden, der Zielordner ist eventuell unvollständig.");
                     }
                 }
             }
-
+            if (hadProblem)
+                return;
 
             try //Verknüpfung anlegen
             {
