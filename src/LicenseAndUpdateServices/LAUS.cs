@@ -34,7 +34,7 @@ namespace LicenseAndUpdateServices
             try
             {
                 //Erzeugen eines HTTP Posts für PHP Abruf
-                HttpWebRequest request = (HttpWebRequest)WebRequest.CreateHttp("http://" + server + "/newestVersion.php");
+                HttpWebRequest request = WebRequest.CreateHttp("http://" + server + "/newestVersion.php");
                 request.Method = "POST";
                 Stream reqStream = request.GetRequestStream();
                 byte[] postArray = Encoding.UTF8.GetBytes("product=" + product);
@@ -60,7 +60,7 @@ namespace LicenseAndUpdateServices
             try
             {
                 //Erzeugen eines HTTP Posts für PHP Abruf
-                HttpWebRequest request = (HttpWebRequest)WebRequest.CreateHttp("http://" + server + "/getdownloadurl.php");
+                HttpWebRequest request = WebRequest.CreateHttp("http://" + server + "/getdownloadurl.php");
                 request.Method = "POST";
                 Stream reqStream = request.GetRequestStream();
                 byte[] postArray = Encoding.UTF8.GetBytes("product=" + product);
