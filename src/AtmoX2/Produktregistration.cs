@@ -73,7 +73,7 @@ namespace AtmoX2
 
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void info_Click(object sender, EventArgs e)
         {
 
         }
@@ -119,7 +119,7 @@ namespace AtmoX2
             btn_testversion.Enabled = false;
         }
 
-        private void textBox1_TextChanged(object sender, EventArgs e)
+        private void tb_vorname_TextChanged(object sender, EventArgs e)
         {
 
         }
@@ -201,7 +201,7 @@ namespace AtmoX2
             this.info.TabIndex = 6;
             this.toolTip1.SetToolTip(this.info, "Die Angaben zur Person dienen nur als Erleichterung für den Support und sind keine Pflichtfelder");
             this.info.UseVisualStyleBackColor = false;
-            this.info.Click += new EventHandler(this.button2_Click);
+            this.info.Click += new EventHandler(this.info_Click);
             // 
             // tb_firma
             // 
@@ -257,7 +257,7 @@ namespace AtmoX2
             this.tb_vorname.Name = "tb_vorname";
             this.tb_vorname.Size = new Size(150, 20);
             this.tb_vorname.TabIndex = 0;
-            this.tb_vorname.TextChanged += new EventHandler(this.textBox1_TextChanged);
+            this.tb_vorname.TextChanged += new EventHandler(this.tb_vorname_TextChanged);
             // 
             // tb_serial
             // 
